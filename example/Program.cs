@@ -1,5 +1,4 @@
-// The host's part: builds the kitchen level as the scene would, then turns each line of standard
-// input into input and physics reports, runs its frames and prints one status line.
+// The host's part: builds the level as the scene would, then plays each line of standard input.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -89,8 +88,8 @@ public static class Level
         int frames = 1;
         for (int i = 0; i < words.Length; i++)
         {
-            string word = words[i], next = i + 1 < words.Length ? words[i + 1] : null;
-            var other = Engine.objects.Find(o => next != null && o.tag == next && o.activeSelf);
+            string word = words[i], next = i + 1 < words.Length ? words[i + 1] : "";
+            var other = Engine.objects.Find(o => o.tag == next && o.activeSelf);
             Action action = word switch
             {
                 "left" or "right" => () => Input.axes["Horizontal"] = word == "left" ? -1 : 1,

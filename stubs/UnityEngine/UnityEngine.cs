@@ -16,12 +16,12 @@ public struct Vector3
 {
     public float x, y, z;
     public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-    public static Vector3 right => new Vector3(1, 0, 0);
+    public static Vector3 right => new(1, 0, 0);
     public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
-    public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-    public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-    public static Vector3 operator *(Vector3 a, float k) => new Vector3(a.x * k, a.y * k, a.z * k);
-    public static Vector3 operator /(Vector3 a, float k) => new Vector3(a.x / k, a.y / k, a.z / k);
+    public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
+    public static Vector3 operator -(Vector3 a, Vector3 b) => a + b * -1;
+    public static Vector3 operator *(Vector3 a, float k) => new(a.x * k, a.y * k, a.z * k);
+    public static Vector3 operator /(Vector3 a, float k) => new(a.x / k, a.y / k, a.z / k);
     public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
 }
 
@@ -136,11 +136,7 @@ public class AudioSource : Behaviour
     public void PlayOneShot(AudioClip clip, float volumeScale) => Console.WriteLine("sound " + clip.name);
 }
 
-public class WaitForSeconds
-{
-    public float seconds;
-    public WaitForSeconds(float seconds) => this.seconds = seconds;
-}
+public class WaitForSeconds(float seconds) { public float seconds = seconds; }
 
 public static class Physics { public static Vector3 gravity; }
 
@@ -177,13 +173,13 @@ public static class Engine
         objects.ToList().ForEach(Object.Destroy);
         SceneManagement.SceneManager.loading = false;
         (build = builder)();
-        Starts();
+        Each("Start");
     }
 
     public static void Frame()
     {
         Time.time += Time.deltaTime;
-        Starts();
+        Each("Start");
         if (Time.timeScale != 0)
         {
             Each("FixedUpdate");
@@ -199,16 +195,15 @@ public static class Engine
 
     static List<T> Live<T>() => objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<T>().ToList();
 
-    static void Starts()
+    // Start runs once for each script, the others on every frame.
+    static void Each(string methodName)
     {
-        foreach (var script in Live<MonoBehaviour>().Where(s => s.enabled && !s.started))
+        foreach (var script in Live<MonoBehaviour>().Where(s => s.enabled && !(s.started && methodName == "Start")))
         {
             script.started = true;
-            Call(script, "Start");
+            Call(script, methodName);
         }
     }
-
-    static void Each(string methodName) => Live<MonoBehaviour>().Where(s => s.enabled).ToList().ForEach(s => Call(s, methodName));
 
     internal static void Call(MonoBehaviour script, string methodName, params object[] args) =>
         script.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(script, args);
