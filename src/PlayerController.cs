@@ -206,6 +206,7 @@ public class PlayerController : MonoBehaviour
             BrokenEgg.enabled = true;
             countText.gameObject.SetActive(false);
             audioSource.PlayOneShot(mortBrutale, 0.7f);
+            StartCoroutine(Dead());
         }
     }
 
@@ -215,5 +216,6 @@ public class PlayerController : MonoBehaviour
         countText.gameObject.SetActive(false);
         BrokenEgg.enabled = true;
         audioSource.PlayOneShot(mort, 0.7f);
+        StartCoroutine(Dead());
     }
 }
