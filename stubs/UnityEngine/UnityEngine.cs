@@ -36,7 +36,7 @@ public class Object
 
     public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
     {
-        var copy = new GameObject(original.name);
+        var copy = new GameObject(original.name) { tag = original.tag };
         copy.transform.position = position;
         foreach (var component in original.components.Skip(1))
         {
@@ -200,7 +200,7 @@ public static class Engine
     {
         foreach (var script in Live<MonoBehaviour>().Where(s => s.enabled && !(s.started && methodName == "Start")))
         {
-            script.started = true;
+            script.started |= methodName == "Start";
             Call(script, methodName);
         }
     }
