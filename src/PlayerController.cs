@@ -133,9 +133,8 @@ public class PlayerController : MonoBehaviour
                 Destruction();
             }
         }
-        // Falling below this height calls Destruction every frame, replaying the death sound each
-        // time.
-        if (transform.position.y <= .6f)
+        // Falling below this height calls Destruction once, while the egg is not yet broken.
+        if (transform.position.y <= .6f && !BrokenEgg.enabled)
         {
             Destruction();
         }

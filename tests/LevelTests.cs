@@ -115,8 +115,8 @@ public class LevelTests
     {
         Level.Line("fall");
         Assert.True(Level.brokenEgg.enabled);
-        Assert.Contains("sound mort\n", output.ToString());
         Level.Line("100");
+        Assert.Single(output.ToString().Split('\n'), "sound mort");
         Assert.True(Level.egg == null);
         Engine.Load(Level.Build);
         Player.lifeTime = 0.1f;
