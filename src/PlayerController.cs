@@ -82,7 +82,7 @@ public class PlayerController : MonoBehaviour
         // Contact avec zone de tartine
         if (inBreadZone && flag == false)
         {
-            GameObject tartine_instance = (GameObject)Instantiate(tartine, grille_pain.position + new Vector3(0, 0.2f, 0), Quaternion.identity);
+            GameObject tartine_instance = Instantiate(tartine, grille_pain.position + new Vector3(0, 0.2f, 0), Quaternion.identity);
             tartine_rb = tartine_instance.GetComponent<Rigidbody>();
             min_pos = new Vector3(-0.5f, 1, -0.05f);
             // Max z is below min z; Random.Range still returns a value between the two bounds.
