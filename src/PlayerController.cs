@@ -34,7 +34,7 @@ public class PlayerController : MonoBehaviour
     ConstantForce gravity;
     ConstantForce fly;
 
-    bool flag;
+    bool breadLaunched;
     
     // Valeurs et Boundaries pour la position pseudo-aléatoire de la tartine
     Vector3 min_pos;
@@ -80,7 +80,7 @@ public class PlayerController : MonoBehaviour
         }
 
         // Contact avec zone de tartine
-        if (inBreadZone && flag == false)
+        if (inBreadZone && breadLaunched == false)
         {
             GameObject tartine_instance = Instantiate(tartine, grille_pain.position + new Vector3(0, 0.2f, 0), Quaternion.identity);
             tartine_rb = tartine_instance.GetComponent<Rigidbody>();
@@ -97,7 +97,7 @@ public class PlayerController : MonoBehaviour
             gravity.force = new Vector3(0, -0.981f, 0);
 
             StartCoroutine(LaunchBread(1.5f));
-            flag = true;
+            breadLaunched = true;
         }
 
     }
@@ -105,7 +105,7 @@ public class PlayerController : MonoBehaviour
     IEnumerator LaunchBread(float delay)
     {
         yield return new WaitForSeconds(delay);
-        flag = false;
+        breadLaunched = false;
     }
 
     IEnumerator Dead()
@@ -114,7 +114,7 @@ public class PlayerController : MonoBehaviour
         if (BrokenEgg.enabled)
         {
             yield return new WaitForSeconds(2f);
-            flag = false;
+            breadLaunched = false;
             Destroy(this.gameObject);
             Debug.Log("destroy");
         }
